@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class 状态_攻击 : StateMachineBehaviour
+{
+}
