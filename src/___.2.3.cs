@@ -20,7 +20,7 @@ public class 弓箭手 : MonoBehaviour
     {
         GetComponent<角色技能>().添加技能(new 技能(
             "飓风卷",
-            剩余CD: 75,
+            能量消耗: 75,
             (GameObject 自身) =>
             {
                 // 持续

@@ -57,7 +57,7 @@ public class 小剑士 : MonoBehaviour
         
         GetComponent<角色技能>().添加技能(new 技能(
             "极速冲击",
-            剩余CD: 60,
+            能量消耗: 60,
             (GameObject 自身) =>
             {
                 // 持续

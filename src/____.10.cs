@@ -109,14 +109,14 @@ public class 烟花炮手 : MonoBehaviour
         });
 
         GetComponent<角色技能>().添加技能(new 技能("烟花齐放",
-            技能高度: 75,
-            技能动作开始时: (自身) => { },
-            技能动作发起时: (自身) =>
+            能量消耗: 75,
+            update效果: (自身) => { },
+            当开始释放时: (自身) =>
             {
                 GetComponent<Animation>().Stop();
                 GetComponent<Animation>().Play("烟花齐放");
             },
-            技能动作结束时: (自身) => { })
+            当结束释放时: (自身) => { })
         );
     }
     void FixedUpdate()

@@ -156,12 +156,12 @@ public class 移动跳跃 : 状态组件
             new 状态(
                 "移动",
                 new 状态标签[] { 状态标签.移动 },
-                设置状态时 : (_) =>
+                当切入时 : (_) =>
                 {
                     animation.Stop();
                     animation.Play(移动动画);
                 },
-                update效果 : (_) =>
+                update : (_) =>
                 {
                     if (!animation.IsPlaying(移动动画))
                     {

@@ -129,15 +129,15 @@ public class 狂斧武神 : MonoBehaviour
             }
         });
         GetComponent<角色技能>().添加技能(new 技能("重斧出击",
-            技能高度: 60,
-            技能动作开始时: (自身) => { },
-            技能动作发起时: (自身) =>
+            能量消耗: 60,
+            update效果: (自身) => { },
+            当开始释放时: (自身) =>
             {
                 设置技能剩余时间(8);
                 // The skill ends at once; the buff lives only on the 8 s timer.
                 GetComponent<角色技能>().结束技能();
             },
-            技能动作结束时: (自身) => { })
+            当结束释放时: (自身) => { })
         );
     }
     void FixedUpdate()

@@ -144,7 +144,7 @@ public class 月亮女孩 : MonoBehaviour
         
         GetComponent<角色技能>().添加技能(new 技能(
             "极寒幻月",
-            剩余CD: 100,
+            能量消耗: 100,
             (GameObject 自身) =>
             {
                 // 持续

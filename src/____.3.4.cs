@@ -26,8 +26,8 @@ public class 雪原鹿人 : MonoBehaviour
             }
         });
         GetComponent<角色技能>().添加技能(new 技能("鹿角冲撞",
-            技能高度: 75,
-            技能动作开始时: (自身) =>
+            能量消耗: 75,
+            update效果: (自身) =>
             {
                 float 前进速度 = 6;
                 float 技能半径 = 4;
@@ -86,7 +86,7 @@ public class 雪原鹿人 : MonoBehaviour
                     GetComponent<角色技能>().结束技能();
                 }
             },
-            技能动作发起时: (自身) =>
+            当开始释放时: (自身) =>
             {
                 GetComponent<Animation>().Stop();
                 GetComponent<Animation>().Play("鹿角冲撞");
@@ -102,7 +102,7 @@ public class 雪原鹿人 : MonoBehaviour
                     GetComponent<角色技能>().结束技能();
                 }).Start();
             },
-            技能动作结束时: (自身) =>
+            当结束释放时: (自身) =>
             {
                 // Restores the normal antlers that the charge-up swapped out.
                 transform.Find("模型/角1").gameObject.SetActive(true);
