@@ -114,6 +114,7 @@ public class 战斗 : 状态组件
         if (当前攻击方式)
         {
             当前攻击方式.攻击效果();
+            当攻击时.Invoke(gameObject);
         }
     }
     public void 结束攻击()

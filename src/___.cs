@@ -59,7 +59,7 @@ public class 主菜单 : MonoBehaviour
             foreach (string 存档 in 所有存档)
             {
                 var 实例 = Instantiate(Resources.Load<GameObject>("UI/存档"), 存档显示区域);
-                实例.GetComponent<存档按钮>().存档名称 = 存档.Substring(存档.LastIndexOf(@"\") + 1);
+                实例.GetComponent<存档按钮>().存档名称 = Path.GetFileName(存档);
                 实例.transform.Find("名称").GetComponent<TMP_Text>().text = 实例.GetComponent<存档按钮>().存档名称;
             }
         }

@@ -229,7 +229,10 @@ public class 移动跳跃 : 状态组件
     void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.GetComponent<水域>())
+        {
             碰撞到的水域组.Add(collision.gameObject);
+            collision.GetComponent<水域>().碰撞组.Add(gameObject);
+        }
     }
 
     void OnTriggerExit2D(Collider2D collision)
@@ -237,5 +240,7 @@ public class 移动跳跃 : 状态组件
         // This removes whatever collider leaves. Non-water objects are simply not found, and
         // Remove drops one entry per call.
         碰撞到的水域组.Remove(collision.gameObject);
+        if (collision.GetComponent<水域>())
+            collision.GetComponent<水域>().碰撞组.Remove(gameObject);
     }
 }

@@ -1,0 +1,35 @@
+// The start: plays Unity's part. It builds the scenes and prefabs (资源), loads 主菜单, then reads
+// commands from standard input and prints a short text view after each one.
+using System;
+using System.Text;
+using UnityEngine;
+
+public static class 程序
+{
+    public static int Main(string[] 参数)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        资源.准备();
+        if (Array.IndexOf(参数, "--handheld") >= 0)
+            Host.deviceType = DeviceType.Handheld;
+        Host.LoadScene("主菜单");
+        Host.Frame(1);
+        Console.WriteLine(视图.文本());
+        string 行;
+        while (!Host.QuitRequested && (行 = Console.ReadLine()) != null)
+        {
+            行 = 行.Trim();
+            if (行 == "" || 行.StartsWith("#"))
+                continue;
+            Console.WriteLine("> " + 行);
+            string 结果 = 命令.执行(行);
+            if (结果 != "")
+                Console.WriteLine(结果);
+            if (Host.QuitRequested)
+                break;
+            Console.WriteLine(视图.文本());
+        }
+        Console.WriteLine("结束");
+        return 0;
+    }
+}
