@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         public float length { get; internal set; }
-        public bool isLooping => loop;
         internal bool loop;
         internal List<(float time, string method)> events = new List<(float, string)>();
     }
@@ -24,7 +23,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1;
         public float time { get; set; }
         public float length => clip.length;
-        public bool enabled => playing;
 
         internal void Halt() { playing = false; time = 0; version++; }
     }
@@ -37,8 +35,7 @@ namespace UnityEngine
 
         public AnimationState this[string name] => states.Find(s => s.name == name);
         public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
-        public bool isPlaying => states.Exists(s => s.playing);
-        public int GetClipCount() => states.Count;
+        bool isPlaying => states.Exists(s => s.playing);
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -112,7 +109,7 @@ namespace UnityEngine
         {
             foreach (var (t, method) in s.clip.events)
             {
-                if (!(t > from || (inclusive && t == from)) || t > to + 1e-5f) continue;
+                if (!(t > from + 1e-5f || (inclusive && t >= from)) || t > to + 1e-5f) continue;
                 if (!Host.SendMessage(go, method))
                     Debug.LogError($"AnimationEvent '{method}' on animation '{s.name}' has no receiver!");
                 if (destroyed || s.version != version || !s.playing) return false;

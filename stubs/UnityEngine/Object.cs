@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Base of engine objects. A destroyed object compares equal to null and is false.</summary>
+    /// <summary>Base of engine objects. A destroyed object equals null and is false.</summary>
     public class Object
     {
         static int serial;
@@ -19,11 +19,7 @@ namespace UnityEngine
 
         static bool Dead(Object o) => o is null || o.destroyed;
         public static implicit operator bool(Object exists) => !Dead(exists);
-        public static bool operator ==(Object x, Object y)
-        {
-            bool xn = Dead(x), yn = Dead(y);
-            return xn || yn ? xn && yn : ReferenceEquals(x, y);
-        }
+        public static bool operator ==(Object x, Object y) => Dead(x) || Dead(y) ? Dead(x) && Dead(y) : ReferenceEquals(x, y);
         public static bool operator !=(Object x, Object y) => !(x == y);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => id;
@@ -33,22 +29,26 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Instantiate(original, null, true, position, rotation);
 
-        /// <summary>Destroys at the end of the frame (after t scaled seconds).</summary>
+        /// <summary>Destroyed at the end of the frame, after t scaled seconds.</summary>
         public static void Destroy(Object obj) => Destroy(obj, 0);
-        public static void Destroy(Object obj, float t) { if (!Dead(obj)) Host.destroyQueue.Add((obj, Host.time + Math.Max(0, t))); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (Dead(obj)) return;
+            if ((obj as GameObject ?? (obj as Component)?.go)?.IsScene == false) Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+            else Host.destroyQueue.Add((obj, Host.time + Math.Max(0, t)));
+        }
 
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.go;
-            if (go is not null) go.transform.root.go.dontDestroy = true;
+            if (go is not null) go.tr.root.go.dontDestroy = true;
         }
 
-        /// <summary>Clone of a non-GameObject asset (Material, ScriptableObject ...).</summary>
+        /// <summary>Instantiate of an asset that is not a GameObject (Material, ScriptableObject ...).</summary>
         internal virtual Object CloneAsset()
         {
             var copy = (Object)MemberwiseClone();
             copy.id = ++serial;
-            copy.destroyed = false;
             return copy;
         }
     }
@@ -57,15 +57,13 @@ namespace UnityEngine
     {
         internal readonly List<Component> comps = new List<Component>();
         internal Transform tr;
-        internal bool activeSelfFlag = true, assetRoot, dontDestroy, dying;
+        internal bool activeSelfFlag = true, assetRoot, dontDestroy, dying, hasCollider;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool rect)
         {
             this.name = name;
-            tr = rect ? new RectTransform() : new Transform();
-            Attach(tr);
+            Attach(tr = rect ? new RectTransform() : new Transform());
             Host.objects.Add(this);
         }
 
@@ -76,12 +74,11 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = tr; t is not null; t = t.parentT)
-                    if (!t.go.activeSelfFlag) return false;
+                for (Transform t = tr; t is not null; t = t.parentT) if (!t.go.activeSelfFlag) return false;
                 return true;
             }
         }
-        /// <summary>A scene object: alive and not under an asset (prefab) root.</summary>
+        /// <summary>Alive and not under an asset (prefab) root.</summary>
         internal bool IsScene => !destroyed && !tr.root.go.assetRoot;
 
         public void SetActive(bool value)
@@ -101,13 +98,13 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        /// <summary>Adds required components first, fills null serialized fields as Unity's serializer
-        /// does, then runs Awake/OnEnable on an active scene object.</summary>
+        /// <summary>Adds the [RequireComponent]s first, fills null serialized fields as Unity's
+        /// serializer does, then runs Awake and OnEnable on an active scene object.</summary>
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in req.types)
-                    if (t != null && GetComponent(t) is null) AddComponent(t);
+                    if (GetComponent(t) is null) AddComponent(t);
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 if (type == typeof(RectTransform) && tr is not RectTransform) tr.BecomeRect();
@@ -125,25 +122,17 @@ namespace UnityEngine
             foreach (Component c in comps) if (c is T t) return t;
             return default;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public Component GetComponent(Type type) => comps.Find(type.IsInstanceOfType);
+        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (Component c in comps) if (c is T t) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+
+        /// <summary>This object's and its descendants' components, depth first; inactive ones only when asked.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
             Collect(this, includeInactive, list);
@@ -166,14 +155,9 @@ namespace UnityEngine
         internal override void SetName(string value) { if (go is null) base.SetName(value); else go.name = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
-        /// <summary>Instantiate: copies this component's values from the original.</summary>
+        /// <summary>Instantiate: takes the original's values.</summary>
         internal virtual void CopyFrom(Component source, IDictionary<Object, Object> map)
         {
             if (this is Behaviour b) b.on = ((Behaviour)source).on;
@@ -189,22 +173,20 @@ namespace UnityEngine
             get => on;
             set { if (on == value) return; on = value; if (this is MonoBehaviour mb) Host.EnabledChanged(mb); }
         }
-        public bool isActiveAndEnabled => on && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started, enableCalled;
-        internal Messages messages;
         public MonoBehaviour() { }
 
-        /// <summary>Runs the routine to its first yield now; it goes on as the frame loop resumes it.</summary>
+        /// <summary>Runs the routine to its first yield now; the frame loop resumes it.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
     }
 
     public class ScriptableObject : Object
     {
-        /// <summary>Null serialized fields get instances, as the serializer would.</summary>
+        /// <summary>Null serialized fields get instances, as the serializer would give them.</summary>
         public ScriptableObject() { Serializer.Init(this, 0); }
         public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }

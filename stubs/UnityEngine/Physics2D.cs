@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's 2D physics (colliders, Rigidbody2D, queries, trigger messages); not Unity's code.
+// Plain stand-in for Unity's 2D physics (colliders, Rigidbody2D, queries, trigger and contact messages); not Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,22 +7,34 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
 
-    /// <summary>A collider's world box: the transform's world point of the offset (mirroring and
-    /// rotation included) with the size scaled by the absolute lossy scale.</summary>
+    /// <summary>Its world box: the transform's world point of the offset (mirroring and rotation
+    /// included), the size scaled by the absolute lossy scale.</summary>
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
+        Vector2 offsetValue;
+        public Vector2 offset { get => offsetValue; set { offsetValue = value; Physics2D.Moved(go); } }
+        internal virtual void Local(out Vector2 center, out Vector2 size) => center = size = Vector2.zero;
 
-        internal virtual void Local(out Vector2 center, out Vector2 size) { center = Vector2.zero; size = Vector2.zero; }
+        Box box;
+        Transform boxOf;
+        int boxVersion;
+        Vector2 boxAt, boxSize;
+        internal List<long> cells = new List<long>();
+        internal bool big;
+        internal int stamp;
 
+        /// <summary>The world box, cached until the transform, offset or size changes.</summary>
         internal Box WorldBox()
         {
             Local(out Vector2 c, out Vector2 s);
-            Transform t = transform;
-            Vector3 w = t.TransformPoint(offset + c), scale = t.lossyScale;
+            Transform t = go.tr;
+            Vector2 at = offsetValue + c;
+            if (ReferenceEquals(t, boxOf) && !t.Changed(boxVersion) && at.Equals(boxAt) && s.Equals(boxSize)) return box;
+            Vector3 w = t.TransformPoint(at), scale = t.lossyScale;
             float hw = Math.Abs(s.x * scale.x) / 2, hh = Math.Abs(s.y * scale.y) / 2;
-            return new Box { x0 = w.x - hw, y0 = w.y - hh, x1 = w.x + hw, y1 = w.y + hh };
+            (boxOf, boxVersion, boxAt, boxSize) = (t, t.version, at, s);
+            return box = new Box { x0 = w.x - hw, y0 = w.y - hh, x1 = w.x + hw, y1 = w.y + hh };
         }
 
         public Bounds bounds
@@ -34,50 +46,52 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The Rigidbody2D on this object or the nearest parent.</summary>
-        public Rigidbody2D attachedRigidbody
+        /// <summary>The Rigidbody2D on this object or its nearest parent.</summary>
+        internal Rigidbody2D Body
         {
             get
             {
-                for (Transform t = transform; t is not null; t = t.parentT)
-                {
-                    Rigidbody2D rb = t.go.GetComponent<Rigidbody2D>();
-                    if (rb is not null) return rb;
-                }
+                for (Transform t = go.tr; t is not null; t = t.parentT)
+                    if (t.go.GetComponent<Rigidbody2D>() is Rigidbody2D rb) return rb;
                 return null;
             }
         }
 
         internal bool Live => on && !destroyed && go.activeInHierarchy && go.IsScene;
+
+        internal override void CopyFrom(Component source, IDictionary<Object, Object> map)
+        {
+            base.CopyFrom(source, map);
+            (boxOf, cells, big) = (null, new List<long>(), false);
+        }
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
-        internal override void Local(out Vector2 center, out Vector2 size) { center = Vector2.zero; size = this.size; }
+        Vector2 sizeValue = Vector2.one;
+        public Vector2 size { get => sizeValue; set { sizeValue = value; Physics2D.Moved(go); } }
+        internal override void Local(out Vector2 center, out Vector2 size) { center = Vector2.zero; size = sizeValue; }
     }
 
     public class PolygonCollider2D : Collider2D
     {
         List<Vector2[]> paths = new List<Vector2[]>();
-        public int pathCount => paths.Count;
-        public Vector2[] GetPath(int index) => (Vector2[])paths[index].Clone();
+        Vector2 center, size;
+
+        /// <summary>Sets a path; the collider's box is the box of all path points.</summary>
         public void SetPath(int index, Vector2[] points)
         {
             while (paths.Count <= index) paths.Add(new Vector2[0]);
             paths[index] = (Vector2[])points.Clone();
-        }
-        internal override void Local(out Vector2 center, out Vector2 size)
-        {
-            var all = paths.SelectMany(p => p).ToList();
-            if (all.Count == 0) { center = size = Vector2.zero; return; }
+            var all = paths.SelectMany(p => p).DefaultIfEmpty().ToList();
             float x0 = all.Min(p => p.x), x1 = all.Max(p => p.x), y0 = all.Min(p => p.y), y1 = all.Max(p => p.y);
-            center = new Vector2((x0 + x1) / 2, (y0 + y1) / 2);
-            size = new Vector2(x1 - x0, y1 - y0);
+            (center, size) = (new Vector2((x0 + x1) / 2, (y0 + y1) / 2), new Vector2(x1 - x0, y1 - y0));
+            Physics2D.Moved(go);
         }
+        internal override void Local(out Vector2 center, out Vector2 size) { center = this.center; size = this.size; }
     }
 
-    /// <summary>Falls with gravity and moves by its velocity each fixed step; lands on the top of
+    /// <summary>Takes gravity and moves by its velocity each fixed step; lands on the top of
     /// non-trigger colliders below it (vertical resolution only).</summary>
     public class Rigidbody2D : Component
     {
@@ -87,11 +101,13 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (isKinematic) return;
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            if (!isKinematic) velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
 
         internal bool Live => !destroyed && go.activeInHierarchy && go.IsScene;
+
+        /// <summary>Its live colliders: on its object, and on children without a body of their own.</summary>
+        internal List<Collider2D> Colliders() => go.GetComponentsInChildren<Collider2D>().Where(c => c.Live && ReferenceEquals(c.Body, this)).ToList();
     }
 
     public struct RaycastHit2D
@@ -100,23 +116,21 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public GameObject gameObject => rigidbody ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
+        /// <summary>The other body's object, or the other collider's when it has no body.</summary>
+        public GameObject gameObject => (collider.Body ?? (Component)collider).gameObject;
     }
 
     internal struct Box
     {
         internal float x0, y0, x1, y1;
-        internal bool Overlaps(Box b, float grow) => x0 <= b.x1 + grow && x1 >= b.x0 - grow && y0 <= b.y1 + grow && y1 >= b.y0 - grow;
-        internal bool OverlapsStrictly(Box b) => x0 < b.x1 && x1 > b.x0 && y0 < b.y1 && y1 > b.y0;
+        internal Box(Vector2 p, float hw, float hh) { x0 = p.x - hw; x1 = p.x + hw; y0 = p.y - hh; y1 = p.y + hh; }
+        internal bool Meets(Box b, float grow = 0) => x0 <= b.x1 + grow && x1 >= b.x0 - grow && y0 <= b.y1 + grow && y1 >= b.y0 - grow;
+        internal bool Overlaps(Box b) => x0 < b.x1 && x1 > b.x0 && y0 < b.y1 && y1 > b.y0;
     }
 
     public static class Physics2D
@@ -124,16 +138,16 @@ namespace UnityEngine
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
 
         const float Eps = 1e-3f;
+        const int MaxCells = 64;
         static readonly bool[,] ignored = new bool[32, 32];
         static Dictionary<long, (Collider2D a, Collider2D b)> triggers = new Dictionary<long, (Collider2D, Collider2D)>();
         static Dictionary<long, (Collider2D a, Collider2D b)> contacts = new Dictionary<long, (Collider2D, Collider2D)>();
 
-        sealed class Entry
-        {
-            internal Collider2D c;
-            internal Box box;
-            internal Rigidbody2D body;
-        }
+        // A grid of 1×1 cells over the colliders' boxes, brought up to date lazily for objects that moved.
+        static readonly Dictionary<long, List<Collider2D>> grid = new Dictionary<long, List<Collider2D>>();
+        static readonly List<Collider2D> bigOnes = new List<Collider2D>();
+        static readonly HashSet<GameObject> moved = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
+        static int stamp, minX, minY, maxX, maxY;
 
         internal static void Clear()
         {
@@ -141,37 +155,88 @@ namespace UnityEngine
             Array.Clear(ignored);
             triggers.Clear();
             contacts.Clear();
+            grid.Clear();
+            bigOnes.Clear();
+            moved.Clear();
+            (minX, minY, maxX, maxY) = (int.MaxValue, int.MaxValue, int.MinValue, int.MinValue);
+        }
+        static Physics2D() => Clear();
+
+        internal static void Ignore(int a, int b, bool ignore) => ignored[a, b] = ignored[b, a] = ignore;
+        static bool Ignored(Collider2D a, Collider2D b) => ignored[a.go.layer & 31, b.go.layer & 31];
+        internal static void Moved(GameObject g) { if (g is not null) moved.Add(g); }
+        static long Key(int x, int y) => ((long)x << 32) | (uint)y;
+        static int F(float v) => (int)Math.Floor(v);
+
+        static void Place(Collider2D c)
+        {
+            Unplace(c);
+            if (c.destroyed) return;
+            Box b = c.WorldBox();
+            if (!((Math.Floor(b.x1) - Math.Floor(b.x0) + 1) * (Math.Floor(b.y1) - Math.Floor(b.y0) + 1) <= MaxCells)) { bigOnes.Add(c); c.big = true; return; }
+            for (int x = F(b.x0); x <= F(b.x1); x++)
+                for (int y = F(b.y0); y <= F(b.y1); y++)
+                {
+                    if (!grid.TryGetValue(Key(x, y), out var list)) grid[Key(x, y)] = list = new List<Collider2D>();
+                    list.Add(c);
+                    c.cells.Add(Key(x, y));
+                    (minX, minY, maxX, maxY) = (Math.Min(minX, x), Math.Min(minY, y), Math.Max(maxX, x), Math.Max(maxY, y));
+                }
         }
 
-        internal static void Ignore(int a, int b, bool ignore) { ignored[a, b] = ignore; ignored[b, a] = ignore; }
+        static void Unplace(Collider2D c)
+        {
+            if (c.big) Transform.RemoveRef(bigOnes, c);
+            foreach (long k in c.cells) Transform.RemoveRef(grid[k], c);
+            c.cells.Clear();
+            c.big = false;
+        }
 
-        /// <summary>After a scene load: forget pairs with destroyed colliders, without messages.</summary>
+        /// <summary>After destroys: destroyed colliders leave the grid (their pairs end at the next step, with exit messages to the others).</summary>
         internal static void Forget()
         {
-            foreach (var d in new[] { triggers, contacts })
-                foreach (var k in d.Where(p => p.Value.a.destroyed || p.Value.b.destroyed).Select(p => p.Key).ToList()) d.Remove(k);
+            foreach (Collider2D c in Host.colliders) if (c.destroyed) Unplace(c);
         }
 
-        static List<Entry> Live(bool bodies)
+        /// <summary>The live colliders whose box may meet q, in creation order.</summary>
+        static List<Collider2D> Near(Box q)
         {
-            var list = new List<Entry>();
-            foreach (Collider2D c in Host.colliders)
-                if (c.Live) list.Add(new Entry { c = c, box = c.WorldBox(), body = bodies ? c.attachedRigidbody : null });
+            foreach (GameObject g in moved)
+                foreach (Component c in g.comps)
+                    if (c is Collider2D col) Place(col);
+            moved.Clear();
+            int x0 = Math.Max(F(Math.Max(q.x0, -1e9f)), minX), y0 = Math.Max(F(Math.Max(q.y0, -1e9f)), minY);
+            int x1 = Math.Min(F(Math.Min(q.x1, 1e9f)), maxX), y1 = Math.Min(F(Math.Min(q.y1, 1e9f)), maxY);
+            if ((double)(x1 - x0 + 1) * (y1 - y0 + 1) > 4 * MaxCells) return Host.colliders.Where(c => c.Live).ToList();
+            var list = new List<Collider2D>();
+            stamp++;
+            for (int x = x0; x <= x1; x++)
+                for (int y = y0; y <= y1; y++)
+                    if (grid.TryGetValue(Key(x, y), out var cell))
+                        foreach (Collider2D c in cell) Take(c, list);
+            foreach (Collider2D c in bigOnes) Take(c, list);
+            list.Sort((a, b) => a.id.CompareTo(b.id));
             return list;
         }
 
-        static bool Ignored(Entry a, Entry b) => ignored[a.c.go.layer & 31, b.c.go.layer & 31];
+        static void Take(Collider2D c, List<Collider2D> list)
+        {
+            if (c.stamp != stamp && c.Live) list.Add(c);
+            c.stamp = stamp;
+        }
 
+        /// <summary>Every collider box the ray meets within distance, nearest first (distance 0 when it starts inside).</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
         {
-            Vector2 d = direction.normalized;
+            Vector2 d = direction.normalized, end = origin + d * Math.Min(distance, 1e6f);
             var hits = new List<RaycastHit2D>();
             if (d.sqrMagnitude == 0) return hits.ToArray();
-            foreach (Entry e in Live(false))
+            foreach (Collider2D c in Near(new Box { x0 = Math.Min(origin.x, end.x), y0 = Math.Min(origin.y, end.y), x1 = Math.Max(origin.x, end.x), y1 = Math.Max(origin.y, end.y) }))
             {
+                Box b = c.WorldBox();
                 float t0 = 0, t1 = distance;
-                if (!Slab(origin.x, d.x, e.box.x0, e.box.x1, ref t0, ref t1) || !Slab(origin.y, d.y, e.box.y0, e.box.y1, ref t0, ref t1)) continue;
-                hits.Add(new RaycastHit2D { collider = e.c, point = origin + d * t0, distance = t0 });
+                if (Slab(origin.x, d.x, b.x0, b.x1, ref t0, ref t1) && Slab(origin.y, d.y, b.y0, b.y1, ref t0, ref t1))
+                    hits.Add(new RaycastHit2D { collider = c, point = origin + d * t0, distance = t0 });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -180,111 +245,93 @@ namespace UnityEngine
         {
             if (Math.Abs(d) < 1e-9f) return o >= lo && o <= hi;
             float a = (lo - o) / d, b = (hi - o) / d;
-            if (a > b) (a, b) = (b, a);
-            t0 = Math.Max(t0, a);
-            t1 = Math.Min(t1, b);
+            t0 = Math.Max(t0, Math.Min(a, b));
+            t1 = Math.Min(t1, Math.Max(a, b));
             return t0 <= t1;
         }
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
-        {
-            var list = new List<Collider2D>();
-            foreach (Entry e in Live(false))
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
+            Near(new Box(point, radius, radius)).Where(c =>
             {
-                float dx = point.x - Math.Clamp(point.x, e.box.x0, e.box.x1), dy = point.y - Math.Clamp(point.y, e.box.y0, e.box.y1);
-                if (dx * dx + dy * dy <= radius * radius) list.Add(e.c);
-            }
-            return list.ToArray();
-        }
+                Box b = c.WorldBox();
+                float dx = point.x - Math.Clamp(point.x, b.x0, b.x1), dy = point.y - Math.Clamp(point.y, b.y0, b.y1);
+                return dx * dx + dy * dy <= radius * radius;
+            }).ToArray();
 
-        /// <summary>Colliders whose box meets the box at point (the angle is not used).</summary>
+        /// <summary>The colliders whose box meets the box at point (the angle is not used).</summary>
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle)
         {
-            var q = new Box { x0 = point.x - Math.Abs(size.x) / 2, x1 = point.x + Math.Abs(size.x) / 2, y0 = point.y - Math.Abs(size.y) / 2, y1 = point.y + Math.Abs(size.y) / 2 };
-            var list = new List<Collider2D>();
-            foreach (Entry e in Live(false)) if (e.box.Overlaps(q, 0)) list.Add(e.c);
-            return list.ToArray();
+            var q = new Box(point, Math.Abs(size.x) / 2, Math.Abs(size.y) / 2);
+            return Near(q).Where(c => c.WorldBox().Meets(q)).ToArray();
         }
 
-        /// <summary>One fixed step: gravity, motion and landing, then trigger and collision enter/exit messages.</summary>
+        /// <summary>One fixed step: gravity, motion and landing, then trigger and contact enter/exit messages.</summary>
         internal static void Step()
         {
             float dt = Time.fixedDeltaTime;
-            List<Entry> live = Live(true);
-            foreach (Rigidbody2D rb in Host.bodies.ToArray())
+            var live = Host.bodies.Where(rb => rb.Live).ToList();
+            foreach (Rigidbody2D rb in live)
             {
-                if (!rb.Live) continue;
                 if (!rb.isKinematic) rb.velocity += gravity * rb.gravityScale * dt;
                 Vector2 move = rb.velocity * dt;
+                bool landed = false;
                 if (!rb.isKinematic && move.y < 0)
-                {
-                    float allowed = move.y;
-                    bool landed = false;
-                    foreach (Entry a in live)
+                    foreach (Collider2D own in rb.Colliders().Where(c => !c.isTrigger))
                     {
-                        if (a.body != rb || a.c.isTrigger) continue;
-                        foreach (Entry b in live)
+                        Box a = own.WorldBox();
+                        foreach (Collider2D other in Near(new Box { x0 = a.x0, x1 = a.x1, y0 = a.y0 + move.y, y1 = a.y0 + Eps }))
                         {
-                            if (b.c.isTrigger || b.body == rb || Ignored(a, b)) continue;
-                            if (a.box.x0 < b.box.x1 - Eps && a.box.x1 > b.box.x0 + Eps && a.box.y0 >= b.box.y1 - Eps && a.box.y0 + move.y < b.box.y1)
+                            Box b = other.WorldBox();
+                            if (other.isTrigger || ReferenceEquals(other.Body, rb) || Ignored(own, other)) continue;
+                            if (a.x0 < b.x1 - Eps && a.x1 > b.x0 + Eps && a.y0 >= b.y1 - Eps && a.y0 + move.y < b.y1)
                             {
-                                allowed = landed ? Math.Max(allowed, b.box.y1 - a.box.y0) : b.box.y1 - a.box.y0;
+                                move.y = landed ? Math.Max(move.y, b.y1 - a.y0) : b.y1 - a.y0;
                                 landed = true;
                             }
                         }
                     }
-                    if (landed)
-                    {
-                        move.y = allowed;
-                        rb.velocity = new Vector2(rb.velocity.x, 0);
-                    }
+                if (landed)
+                {
+                    // Ground friction (0.4 of the body's weight) slows sideways sliding to a stop.
+                    float friction = 0.4f * -gravity.y * rb.gravityScale * dt;
+                    rb.velocity = new Vector2(Math.Abs(rb.velocity.x) <= friction ? 0 : rb.velocity.x - Math.Sign(rb.velocity.x) * friction, 0);
                 }
-                if (move.x == 0 && move.y == 0) continue;
-                rb.transform.position += new Vector3(move.x, move.y, 0);
-                foreach (Entry e in live)
-                    if (e.body == rb) { e.box.x0 += move.x; e.box.x1 += move.x; e.box.y0 += move.y; e.box.y1 += move.y; }
+                if (move.x != 0 || move.y != 0) rb.transform.position += new Vector3(move.x, move.y, 0);
             }
 
             var nowTriggers = new Dictionary<long, (Collider2D, Collider2D)>();
             var nowContacts = new Dictionary<long, (Collider2D, Collider2D)>();
-            foreach (Entry a in live)
-            {
-                if (a.body is null) continue;
-                foreach (Entry b in live)
+            foreach (Rigidbody2D rb in live.Where(rb => rb.Live))
+                foreach (Collider2D a in rb.Colliders())
                 {
-                    if (ReferenceEquals(a, b) || b.body == a.body || (b.body is not null && b.c.id < a.c.id) || Ignored(a, b)) continue;
-                    long key = a.c.id < b.c.id ? ((long)a.c.id << 32) | (uint)b.c.id : ((long)b.c.id << 32) | (uint)a.c.id;
-                    if (a.c.isTrigger || b.c.isTrigger)
+                    Box ab = a.WorldBox();
+                    foreach (Collider2D b in Near(new Box { x0 = ab.x0 - 0.01f, y0 = ab.y0 - 0.01f, x1 = ab.x1 + 0.01f, y1 = ab.y1 + 0.01f }))
                     {
-                        if (a.box.OverlapsStrictly(b.box)) nowTriggers[key] = (a.c, b.c);
+                        Rigidbody2D other = b.Body;
+                        if (ReferenceEquals(other, rb) || (other is not null && b.id < a.id) || Ignored(a, b)) continue;
+                        long key = Key(Math.Min(a.id, b.id), Math.Max(a.id, b.id));
+                        if (a.isTrigger || b.isTrigger) { if (ab.Overlaps(b.WorldBox())) nowTriggers[key] = (a, b); }
+                        else if ((!rb.isKinematic || other?.isKinematic == false) && ab.Meets(b.WorldBox(), 0.01f)) nowContacts[key] = (a, b);
                     }
-                    else if ((!a.body.isKinematic || (b.body is not null && !b.body.isKinematic)) && a.box.Overlaps(b.box, 0.01f))
-                        nowContacts[key] = (a.c, b.c);
                 }
-            }
-            Report(triggers, nowTriggers, "OnTriggerEnter2D", "OnTriggerExit2D", false);
-            Report(contacts, nowContacts, "OnCollisionEnter2D", "OnCollisionExit2D", true);
-            triggers = nowTriggers;
-            contacts = nowContacts;
+            Report(triggers, nowTriggers, "OnTriggerEnter2D", "OnTriggerExit2D");
+            Report(contacts, nowContacts, "OnCollisionEnter2D", "OnCollisionExit2D");
+            (triggers, contacts) = (nowTriggers, nowContacts);
         }
 
-        static void Report(Dictionary<long, (Collider2D a, Collider2D b)> before, Dictionary<long, (Collider2D a, Collider2D b)> now, string enter, string exit, bool collision)
+        static void Report(Dictionary<long, (Collider2D a, Collider2D b)> before, Dictionary<long, (Collider2D a, Collider2D b)> now, string enter, string exit)
         {
-            foreach (var p in now)
-                if (!before.ContainsKey(p.Key)) { Send(p.Value.a, p.Value.b, enter, collision); Send(p.Value.b, p.Value.a, enter, collision); }
-            foreach (var p in before)
-                if (!now.ContainsKey(p.Key)) { Send(p.Value.a, p.Value.b, exit, collision); Send(p.Value.b, p.Value.a, exit, collision); }
+            foreach (var p in now.Where(p => !before.ContainsKey(p.Key)).ToList()) { Send(p.Value.a, p.Value.b, enter); Send(p.Value.b, p.Value.a, enter); }
+            foreach (var p in before.Where(p => !now.ContainsKey(p.Key)).ToList()) { Send(p.Value.a, p.Value.b, exit); Send(p.Value.b, p.Value.a, exit); }
         }
 
-        /// <summary>Sends to the scripts of the collider's object and of its body's object (disabled scripts too).</summary>
-        static void Send(Collider2D self, Collider2D other, string message, bool collision)
+        /// <summary>To the scripts of the collider's object and of its body's object (disabled scripts too).</summary>
+        static void Send(Collider2D self, Collider2D other, string message)
         {
             if (self.destroyed || !self.go.activeInHierarchy) return;
-            object arg = other;
-            if (collision) arg = new Collision2D { collider = other, otherCollider = self, rigidbody = other.destroyed ? null : other.attachedRigidbody };
+            object arg = message.Contains("Collision") ? new Collision2D { collider = other } : other;
             Host.SendMessage(self.go, message, arg);
-            Rigidbody2D rb = self.attachedRigidbody;
-            if (rb is not null && !ReferenceEquals(rb.go, self.go) && rb.go.activeInHierarchy) Host.SendMessage(rb.go, message, arg);
+            if (self.Body is Rigidbody2D rb && !ReferenceEquals(rb.go, self.go) && rb.go.activeInHierarchy) Host.SendMessage(rb.go, message, arg);
         }
     }
 }

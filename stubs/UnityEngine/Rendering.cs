@@ -5,52 +5,41 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class Texture : Object { }
-
     public class Texture2D : Texture
     {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public int width { get; } = 1;
-        public int height { get; } = 1;
+        public Texture2D(int width, int height) { }
     }
-
     public class Sprite : Object { }
 
-    /// <summary>Holds property values; HasFloat is true only for the float names it was made with
-    /// (the shader's properties).</summary>
+    /// <summary>Keeps property values; HasFloat is true only for the float names it was made with (its shader's).</summary>
     public class Material : Object
     {
-        HashSet<string> declared = new HashSet<string>();
+        HashSet<string> declared;
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-        public Material(params string[] floatNames)
-        {
-            foreach (string n in floatNames) { declared.Add(n); floats[n] = 0; }
-        }
-
+        public Material(params string[] floatNames) { declared = new HashSet<string>(floatNames); }
         public Material(Material source)
         {
             name = source.name;
+            color = source.color;
             declared = new HashSet<string>(source.declared);
             floats = new Dictionary<string, float>(source.floats);
             textures = new Dictionary<string, Texture>(source.textures);
-            color = source.color;
         }
 
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Texture mainTexture { get => textures.GetValueOrDefault("_MainTex"); set => SetTexture("_MainTex", value); }
         public bool HasFloat(string name) => declared.Contains(name);
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
+        public float GetFloat(string name) => floats.GetValueOrDefault(name);
         public void SetFloat(string name, float value) => floats[name] = value;
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
         public void SetTexture(string name, Texture value) => textures[name] = value;
 
         internal override Object CloneAsset() => new Material(this);
     }
 
-    /// <summary>Like Unity, reading material/materials first gives this renderer its own copies of
-    /// the shared materials (so one clone's changes stay its own).</summary>
+    /// <summary>As in Unity, reading material(s) first gives the renderer its own copies of the
+    /// shared materials, so one clone's changes stay its own.</summary>
     public class Renderer : Component
     {
         Material[] shared = { new Material { name = "Default-Material" } };
@@ -78,7 +67,6 @@ namespace UnityEngine
             get { Own(); return (Material[])shared.Clone(); }
             set { shared = (Material[])value.Clone(); own = true; }
         }
-        public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set => shared = new[] { value }; }
 
         internal override void CopyFrom(Component source, IDictionary<Object, Object> map)
         {
@@ -92,27 +80,20 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 size { get; set; } = Vector2.one;
-        public bool flipX { get; set; }
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
         public float widthMultiplier { get; set; } = 1;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public int positionCount
-        {
-            get => points.Length;
-            set => Array.Resize(ref points, Math.Max(0, value));
-        }
+        public int positionCount { get => points.Length; set => Array.Resize(ref points, Math.Max(0, value)); }
         public void SetPosition(int index, Vector3 position) => points[index] = position;
         public Vector3 GetPosition(int index) => points[index];
     }
 
     public class ParticleSystemRenderer : Renderer { }
 
-    /// <summary>Holds its modules' values and a particle array that GetParticles/SetParticles read and write.</summary>
+    /// <summary>Keeps its modules' values, and a particle array that GetParticles/SetParticles read and write.</summary>
     [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
@@ -120,9 +101,8 @@ namespace UnityEngine
         float rateOverTime = 10;
         Particle[] particles = new Particle[0];
 
-        public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
-        public int particleCount => particles.Length;
+        public MainModule main => new MainModule { system = this };
+        public EmissionModule emission => new EmissionModule { system = this };
 
         public int GetParticles(Particle[] particles)
         {
@@ -131,53 +111,41 @@ namespace UnityEngine
             return n;
         }
 
-        public void SetParticles(Particle[] particles, int size)
-        {
-            this.particles = new Particle[Math.Max(0, Math.Min(size, particles.Length))];
-            Array.Copy(particles, this.particles, this.particles.Length);
-        }
+        public void SetParticles(Particle[] particles, int size) => this.particles = particles[..Math.Clamp(size, 0, particles.Length)];
 
         public struct MainModule
         {
-            readonly ParticleSystem system;
-            internal MainModule(ParticleSystem system) { this.system = system; }
+            internal ParticleSystem system;
             public MinMaxGradient startColor { get => system.startColor; set => system.startColor = value.color; }
         }
 
         public struct EmissionModule
         {
-            readonly ParticleSystem system;
-            internal EmissionModule(ParticleSystem system) { this.system = system; }
+            internal ParticleSystem system;
             public MinMaxCurve rateOverTime { get => system.rateOverTime; set => system.rateOverTime = value.constant; }
         }
 
         public struct MinMaxCurve
         {
             public float constant;
-            public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve { constant = constant };
         }
 
         public struct MinMaxGradient
         {
             public Color color;
-            public MinMaxGradient(Color color) { this.color = color; }
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient { color = color };
         }
 
         public struct Particle
         {
-            public Vector3 position { get; set; }
             public Vector3 velocity { get; set; }
             public Vector3 rotation3D { get; set; }
-            public float remainingLifetime { get; set; }
         }
     }
 
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 5;
-
         /// <summary>The first enabled camera on an active scene object.</summary>
         public static Camera main => Host.cameras.Find(c => c.on && !c.destroyed && c.go.IsScene && c.go.activeInHierarchy);
     }

@@ -2,88 +2,57 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.Events;
-#pragma warning disable SYSLIB0050 // FieldInfo.IsNotSerialized: [NonSerialized] fields are not Unity-serialized
+#pragma warning disable SYSLIB0050 // FieldInfo.IsNotSerialized: [NonSerialized] fields are not serialized
 
 namespace UnityEngine
 {
-    /// <summary>Which fields Unity would serialize, filling null ones with instances, and copying
-    /// them from an original to a clone with references into the cloned hierarchy remapped.</summary>
+    /// <summary>The fields Unity would serialize (public or [SerializeField], of a type it serializes):
+    /// null ones get instances; Instantiate copies them, references into the clone remapped.</summary>
     internal static class Serializer
     {
-        const int MaxDepth = 7;
         static readonly Assembly stubs = typeof(Object).Assembly;
-        static readonly Dictionary<Type, FieldInfo[]> serialized = new Dictionary<Type, FieldInfo[]>();
-        static readonly Dictionary<Type, (FieldInfo f, bool ser)[]> copied = new Dictionary<Type, (FieldInfo, bool)[]>();
+        static readonly Dictionary<Type, (FieldInfo f, bool ser)[]> fields = new Dictionary<Type, (FieldInfo, bool)[]>();
         static readonly Dictionary<Type, bool> serializable = new Dictionary<Type, bool>();
 
-        internal static void ClearCaches() { serialized.Clear(); copied.Clear(); serializable.Clear(); }
+        internal static void ClearCaches() { fields.Clear(); serializable.Clear(); }
 
-        static bool Base(Type t) => t == null || t == typeof(object) || t == typeof(Object) || t == typeof(Component)
-            || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
-
-        static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
-            && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType);
-
-        /// <summary>Serialized fields of the type and its bases (public or [SerializeField], of a type Unity serializes).</summary>
-        internal static FieldInfo[] Serialized(Type type)
+        /// <summary>The type's fields and its bases' (below Unity's base classes); ser: Unity serializes it.
+        /// The stand-in's own components keep all their fields (Instantiate copies them all).</summary>
+        static (FieldInfo f, bool ser)[] Fields(Type type)
         {
-            if (serialized.TryGetValue(type, out FieldInfo[] found)) return found;
-            var list = new List<FieldInfo>();
-            foreach (var (f, ser) in Copied(type)) if (ser) list.Add(f);
-            return serialized[type] = list.ToArray();
-        }
-
-        /// <summary>What Instantiate copies: the serialized fields, and every field of the stand-in's own components.</summary>
-        static (FieldInfo f, bool ser)[] Copied(Type type)
-        {
-            if (copied.TryGetValue(type, out var found)) return found;
+            if (fields.TryGetValue(type, out var found)) return found;
             var list = new List<(FieldInfo, bool)>();
-            for (Type t = type; !Base(t); t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(object) && !IsBase(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    bool ser = IsSerialized(f);
-                    if (ser || (t.Assembly == stubs && typeof(Component).IsAssignableFrom(t) && !f.IsStatic)) list.Add((f, ser));
+                    bool ser = !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType);
+                    if (ser || (t.Assembly == stubs && typeof(Component).IsAssignableFrom(t))) list.Add((f, ser));
                 }
-            return copied[type] = list.ToArray();
+            return fields[type] = list.ToArray();
         }
 
+        static bool IsBase(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        static bool IsDictionary(Type t) => t != null && (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>) || IsDictionary(t.BaseType));
+        static bool Element(Type e) => !e.IsArray && !IsList(e) && IsSerializable(e);
+        static bool IsCustomClass(Type t) => t.IsClass && t != typeof(string) && !t.IsArray && !IsList(t) && !typeof(Object).IsAssignableFrom(t) && !typeof(UnityEventBase).IsAssignableFrom(t);
 
-        static bool IsDictionary(Type t)
-        {
-            for (; t != null; t = t.BaseType)
-                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return true;
-            return false;
-        }
-
-        internal static bool IsSerializable(Type t)
+        /// <summary>Primitives, enums, strings, engine objects, UnityEvents, the stand-in's structs,
+        /// [Serializable] classes and structs, dictionaries' subclasses, and arrays and lists of those.</summary>
+        static bool IsSerializable(Type t)
         {
             if (serializable.TryGetValue(t, out bool known)) return known;
-            serializable[t] = false; // guards against cycles while deciding
-            bool result;
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t))
-                result = true;
-            else if (typeof(Delegate).IsAssignableFrom(t) || t.IsPointer || t.IsInterface)
-                result = false;
-            else if (t.IsArray)
-                result = t.GetArrayRank() == 1 && Element(t.GetElementType());
-            else if (IsList(t))
-                result = Element(t.GetGenericArguments()[0]);
-            else if (t.Assembly == typeof(object).Assembly || (t.Namespace ?? "").StartsWith("System"))
-                result = false;
-            else if (t.Assembly == stubs)
-                result = t.IsValueType || IsDictionary(t);
-            else
-                result = !t.IsAbstract && (IsDictionary(t) || t.IsDefined(typeof(SerializableAttribute), false));
+            serializable[t] = false;
+            bool result = t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)
+                || (t.IsArray ? t.GetArrayRank() == 1 && Element(t.GetElementType())
+                : IsList(t) ? Element(t.GetGenericArguments()[0])
+                : !typeof(Delegate).IsAssignableFrom(t) && !t.IsInterface && !t.IsAbstract && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System")
+                  && (t.Assembly == stubs ? t.IsValueType || IsDictionary(t) : IsDictionary(t) || t.IsDefined(typeof(SerializableAttribute), false)));
             return serializable[t] = result;
         }
-
-        static bool Element(Type e) => !e.IsArray && !IsList(e) && IsSerializable(e);
-
-        static bool IsPlainClass(Type t) => t.IsClass && t != typeof(string) && !t.IsArray && !IsList(t)
-            && !typeof(Object).IsAssignableFrom(t) && !typeof(UnityEventBase).IsAssignableFrom(t);
 
         static object New(Type t)
         {
@@ -91,79 +60,61 @@ namespace UnityEngine
             catch (MissingMethodException) { return null; }
         }
 
-        /// <summary>The value the serializer gives a null field of this type.</summary>
+        /// <summary>What the serializer gives a null field of this type.</summary>
         static object Fresh(Type t, int depth)
         {
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (IsList(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return New(t);
-            if (IsPlainClass(t) && depth < MaxDepth && t.GetConstructor(Type.EmptyTypes) != null)
-            {
-                object o = New(t);
-                if (o != null) Init(o, depth + 1);
-                return o;
-            }
-            return null;
+            if (!IsCustomClass(t) || depth > 7 || t.GetConstructor(Type.EmptyTypes) == null) return null;
+            object o = New(t);
+            if (o != null) Init(o, depth + 1);
+            return o;
         }
 
-        /// <summary>Null serialized fields get instances: "" for strings, empty lists and arrays, new
-        /// UnityEvents, new [Serializable] classes and dictionaries.</summary>
+        /// <summary>Null serialized fields get "", empty lists and arrays, new UnityEvents, new [Serializable] classes and dictionaries.</summary>
         internal static void Init(object target, int depth)
         {
-            foreach (FieldInfo f in Serialized(target.GetType()))
+            foreach (var (f, ser) in Fields(target.GetType()))
             {
+                if (!ser) continue;
                 object v = f.GetValue(target);
-                if (v == null) { v = Fresh(f.FieldType, depth); if (v != null) f.SetValue(target, v); }
-                else if (IsPlainClass(f.FieldType) && !IsDictionary(f.FieldType) && depth < MaxDepth) Init(v, depth + 1);
+                if (v == null) f.SetValue(target, Fresh(f.FieldType, depth));
+                else if (IsCustomClass(f.FieldType) && !IsDictionary(f.FieldType) && depth <= 7) Init(v, depth + 1);
             }
         }
 
         internal static void Copy(object source, object target, IDictionary<Object, Object> map, int depth = 0)
         {
-            foreach (var (f, ser) in Copied(target.GetType()))
+            foreach (var (f, ser) in Fields(target.GetType()))
                 if (ser || target is Component)
                     f.SetValue(target, Value(f.GetValue(source), f.FieldType, map, depth, ser));
         }
 
-        /// <summary>A copy of a field value for a clone.</summary>
-        static object Value(object v, Type type, IDictionary<Object, Object> map, int depth, bool serializedField)
+        /// <summary>A field value for a clone: objects remapped, own copies of UnityEvents, arrays, lists,
+        /// dictionaries and [Serializable] classes; the rest as is.</summary>
+        static object Value(object v, Type type, IDictionary<Object, Object> map, int depth, bool ser)
         {
             switch (v)
             {
-                case null: return serializedField ? Fresh(type, depth) : null;
+                case null: return ser ? Fresh(type, depth) : null;
                 case Object o: return map.TryGetValue(o, out Object clone) ? clone : o;
-                case string _: return v;
                 case UnityEventBase e: return e.CloneFor(map);
                 case Array a:
-                {
-                    Array copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++) copy.SetValue(Value(a.GetValue(i), a.GetType().GetElementType(), map, depth, false), i);
+                    Array copy = (Array)a.Clone();
+                    for (int i = 0; i < a.Length; i++) copy.SetValue(Value(a.GetValue(i), null, map, depth, false), i);
                     return copy;
-                }
+                case IList list when IsList(v.GetType()):
+                    var l = (IList)New(v.GetType());
+                    foreach (object item in list) l.Add(Value(item, null, map, depth, false));
+                    return l;
+                case IDictionary d when New(v.GetType()) is IDictionary c:
+                    foreach (DictionaryEntry e in d) c[Value(e.Key, null, map, depth, false)] = Value(e.Value, null, map, depth, false);
+                    return c;
             }
-            Type vt = v.GetType();
-            if (vt.IsValueType) return v;
-            if (IsList(vt))
-            {
-                var copy = (IList)New(vt);
-                foreach (object item in (IList)v) copy.Add(Value(item, vt.GetGenericArguments()[0], map, depth, false));
-                return copy;
-            }
-            if (v is IDictionary d)
-            {
-                var copy = (IDictionary)New(vt);
-                if (copy == null) return v;
-                foreach (DictionaryEntry e in d) copy[Value(e.Key, typeof(object), map, depth, false)] = Value(e.Value, typeof(object), map, depth, false);
-                return copy;
-            }
-            if (serializedField && IsPlainClass(vt) && depth < MaxDepth)
-            {
-                object copy = New(vt);
-                if (copy == null) return v;
-                Copy(v, copy, map, depth + 1);
-                return copy;
-            }
-            return v;
+            if (!ser || !IsCustomClass(v.GetType()) || depth > 7 || New(v.GetType()) is not object made) return v;
+            Copy(v, made, map, depth + 1);
+            return made;
         }
     }
 
@@ -184,30 +135,26 @@ namespace UnityEngine
             var pairs = new List<(Component from, Component to)>();
             GameObject root = Clone(source, null, map, pairs);
             root.name = source.name + "(Clone)";
-            Transform rt = root.tr;
-            if (parent is not null) rt.SetParent(parent, false);
+            if (parent is not null) root.tr.SetParent(parent, false);
             else
             {
-                rt.lp = pose ? position : source.tr.position;
-                rt.lr = pose ? rotation : source.tr.rotation;
-                rt.ls = source.tr.lossyScale;
-                rt.ForceDirty();
+                (root.tr.lp, root.tr.lr, root.tr.ls) = (pose ? position : source.tr.position, pose ? rotation : source.tr.rotation, source.tr.lossyScale);
+                root.tr.ForceDirty();
             }
             foreach (var (from, to) in pairs) to.CopyFrom(from, map);
             Host.ActivationChanged(root);
             return (T)map[original];
         }
 
+        /// <summary>New objects and newly constructed components (initialisers run), not yet woken.</summary>
         static GameObject Clone(GameObject s, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
             var g = new GameObject(s.name, s.tr is RectTransform) { layer = s.layer, activeSelfFlag = s.activeSelfFlag };
-            map[s] = g;
-            map[s.tr] = g.tr;
+            (map[s], map[s.tr]) = (g, g.tr);
             g.tr.CopyPose(s.tr);
-            if (parent is not null) { g.tr.parentT = parent; parent.children.Add(g.tr); }
-            foreach (Component c in s.comps)
+            if (parent is not null) (g.tr.parentT = parent).children.Add(g.tr);
+            foreach (Component c in s.comps.Where(c => c is not Transform))
             {
-                if (c is Transform) continue;
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 g.Attach(copy);
                 map[c] = copy;
