@@ -16,9 +16,10 @@ public static class 方块资源
         土块.GetComponent<方块>().拼接模式 = 方块.方块拼接模式.凸出;
 
         // Grass is a thin trigger on top of the dirt: creatures walk through it, and it must not
-        // float once the dirt below is gone.
+        // float once the dirt below is gone. It reaches only 0.04 above the feet, below the boxes
+        // that skills start 0.05 above the feet (the dash, the charge).
         GameObject 草 = 加方块("方块/草", 20, true);
-        构建.碰撞体(草, 0.5f, 0.2f, 0, -0.15f, true);
+        构建.碰撞体(草, 0.5f, 0.04f, 0, -0.23f, true);
         草.GetComponent<方块>().不可悬空 = true;
         草.GetComponent<方块>().不渲染阴影 = true;
 

@@ -97,10 +97,12 @@ public static class 构建
         物体.AddComponent<战斗>();
         物体.AddComponent<阵营对象>().所属阵营 = 阵营;
         物体.AddComponent<燃烧>();
-        冰冻 冰冻 = 物体.AddComponent<冰冻>();
-        冰冻.特效位置 = new Vector2(0, 高 / 2);
+        // Stun before freeze: each step stun resets the animation speed (to 1, or 0 while stunned)
+        // and freeze, stepping after it, slows it unless stunned.
         光眩晕 眩晕 = 物体.AddComponent<光眩晕>();
         眩晕.特效位置 = new Vector2(0, 高 + 0.25f);
+        冰冻 冰冻 = 物体.AddComponent<冰冻>();
+        冰冻.特效位置 = new Vector2(0, 高 / 2);
         return 物体;
     }
 }

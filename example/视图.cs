@@ -13,6 +13,21 @@ public static class 视图
         return 值.ToString("0.##", CultureInfo.InvariantCulture);
     }
 
+    /// <summary>
+    /// The burn, freeze and stun values that are above 0.
+    /// </summary>
+    static string 状态(GameObject 物体)
+    {
+        string 文字 = "";
+        if (物体.GetComponent<燃烧>() && 物体.GetComponent<燃烧>().燃烧值 > 0)
+            文字 += " 燃烧 " + 数(物体.GetComponent<燃烧>().燃烧值);
+        if (物体.GetComponent<冰冻>() && 物体.GetComponent<冰冻>().冰冻值 > 0)
+            文字 += " 冰冻 " + 数(物体.GetComponent<冰冻>().冰冻值);
+        if (物体.GetComponent<光眩晕>() && 物体.GetComponent<光眩晕>().眩晕值 > 0)
+            文字 += " 眩晕 " + 数(物体.GetComponent<光眩晕>().眩晕值);
+        return 文字;
+    }
+
     public static string 文本()
     {
         var 输出 = new StringBuilder();
@@ -71,7 +86,24 @@ public static class 视图
             饥饿 饥饿 = 玩家.GetComponent<饥饿>();
             if (饥饿)
                 输出.Append(" 饥饿 ").Append(数(饥饿.饥饿度));
-            输出.AppendLine();
+            输出.Append(状态(玩家)).AppendLine();
+            // The living creatures within 5 of the player, with their health and status values.
+            foreach (GameObject 物体 in Host.SceneObjects())
+                if (物体 != 玩家 && 物体.activeInHierarchy && 物体.GetComponent<生命>() && 物体.GetComponent<状态图>() && !物体.GetComponent<生命>().已死亡
+                    && Vector2.Distance(物体.transform.position, 玩家.transform.position) <= 5)
+                    输出.Append("附近 ").Append(物体.name.Replace("(Clone)", ""))
+                        .Append(" (").Append(数(物体.transform.position.x)).Append(", ").Append(数(物体.transform.position.y)).Append(")")
+                        .Append(" 生命 ").Append(数(物体.GetComponent<生命>().生命值)).Append(状态(物体)).AppendLine();
+            // The shots, ground fires and food within 5 of the player, and the lightning bolts.
+            foreach (GameObject 物体 in Host.SceneObjects())
+                if (物体.activeInHierarchy && (物体.GetComponent<投掷物>() || 物体.GetComponent<闪电>() || 物体.GetComponent<地火>() || 物体.GetComponent<食物>())
+                    && (物体.GetComponent<闪电>() || Vector2.Distance(物体.transform.position, 玩家.transform.position) <= 5))
+                {
+                    // A bolt is shown at the end of its line, where it struck.
+                    Vector3 点 = 物体.GetComponent<闪电>() ? 物体.GetComponent<LineRenderer>().GetPosition(1) : 物体.transform.position;
+                    输出.Append("物 ").Append(物体.name.Replace("(Clone)", ""))
+                        .Append(" (").Append(数(点.x)).Append(", ").Append(数(点.y)).Append(")").AppendLine();
+                }
         }
         if (方块数 > 0 || 怪物数.Count > 0)
         {

@@ -41,7 +41,9 @@ public static class 角色资源
             "近战；命中积累狂暴，提高伤害和移速，技能使攻击附带眩晕。",
             "手持巨斧的战士，越战越勇，怒火越旺斧头越重。",
             "再吃就挥不动斧子了！", "饿得没力气了！", "来吧！", "这点伤算什么！");
-        近战(狂斧武神, 60, 250, 1.4f, 0.6f);
+        // The heavy blow shakes the camera with a brief slow-down as it lands.
+        近战(狂斧武神, 60, 250, 1.4f, 0.6f, "触发镜头抖动");
+        Host.EventArgument(狂斧武神, "攻击", "触发镜头抖动", 0.1f);
         构建.子(狂斧武神, "狂暴特效", 0, 0.75f).AddComponent<ParticleSystem>();
         部件(狂斧武神, "技能狂暴特效", 0, 0.75f).color = new Color(1, 1, 1, 0);
         狂斧武神.AddComponent<狂斧武神>();
@@ -129,9 +131,9 @@ public static class 角色资源
         return 物体;
     }
 
-    static void 近战(GameObject 物体, float 伤害, float 击退, float 射程, float 时长)
+    static void 近战(GameObject 物体, float 伤害, float 击退, float 射程, float 时长, params string[] 随发射调用)
     {
-        攻击(物体.AddComponent<近战攻击>(), 伤害, 击退, 射程, 时长);
+        攻击(物体.AddComponent<近战攻击>(), 伤害, 击退, 射程, 时长, 随发射调用);
     }
 
     /// <summary>
@@ -155,7 +157,7 @@ public static class 角色资源
         方式.伤害 = 伤害;
         方式.击退 = 击退;
         方式.射程 = 射程;
-        // Low enough to meet the 0.5-high slime, above the grass (a trigger 0.2 high at the feet).
+        // Low enough to meet the 0.5-high slime, above the grass (a thin trigger at the feet).
         方式.发射位置 = new Vector2(0.3f, 0.4f);
         方式.击中特效 = Resources.Load<GameObject>("击中特效");
         List<(float, string)> 事件 = new List<(float, string)> { (时长 / 2, "触发攻击效果") };
@@ -231,13 +233,14 @@ public static class 角色资源
         构建.碰撞体(风物体, 1.2f, 2, 0, 1, true);
         构建.图(风身, "_AlphaMult");
         构建.图(风眼, "_AlphaMult");
+        // Slow and short in reach, so what it pulls in stays inside for several damage ticks.
         龙卷风 龙卷风 = 风物体.AddComponent<龙卷风>();
-        龙卷风.速度 = 3;
-        龙卷风.移动距离 = 6;
+        龙卷风.速度 = 1.5f;
+        龙卷风.移动距离 = 3;
         龙卷风.吸引位置 = new Vector2(0, 1);
         龙卷风.吸引半径 = 2.5f;
         龙卷风.吸引力 = 5;
-        龙卷风.持续时间 = 3;
+        龙卷风.持续时间 = 4;
         风物体.AddComponent<阵营对象>().所属阵营 = 阵营.玩家;
     }
 }

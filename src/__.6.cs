@@ -63,7 +63,7 @@ public class 方块 : MonoBehaviour
                 {
                     var materials = 渲染器.materials;
                     foreach (var 材质 in materials)
-                        if (不渲染阴影)
+                        if (方块面板.GetComponent<方块>().不渲染阴影)
                             材质.SetFloat("_ShadowDisplay", 0);
                         else
                             材质.SetFloat("_ShadowDisplay",

@@ -69,8 +69,7 @@ public class 角色技能 : 状态组件
                 {
                     正在释放的技能 = null;
                     技能.当结束释放时?.Invoke(自身);
-                },
-                update : 技能.update效果
+                }
             )
         );
         状态图.添加事件(

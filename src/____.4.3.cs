@@ -20,8 +20,8 @@ public class 受击击退 : MonoBehaviour
     public Dictionary<string, object> 击退(float 击退力, GameObject 攻击者)
     {
         // Direction goes from the attacker toward this object; at the same position normalized
-        // gives zero force.
-        return 击退(击退力 * (transform.position - 攻击者.transform.position).normalized, 攻击者);
+        // gives zero force. With no attacker there is no direction (and no knockback below).
+        return 击退(攻击者 ? 击退力 * (transform.position - 攻击者.transform.position).normalized : Vector2.zero, 攻击者);
     }
     public Dictionary<string, object> 击退(Vector2 击退力, GameObject 攻击者)
     {

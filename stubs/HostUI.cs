@@ -12,6 +12,7 @@ namespace UnityEngine
         static void Pointer<T>(GameObject go, Action<T, PointerEventData> call) where T : class
         {
             if (!go || !go.activeInHierarchy) return;
+            RunStarts();
             foreach (var mb in go.GetComponents<MonoBehaviour>())
                 if (mb && mb.enabled && mb is T h) call(h, new PointerEventData());
         }

@@ -12,6 +12,8 @@ namespace UnityEngine
         public float length { get; internal set; }
         internal bool loop;
         internal List<(float time, string method)> events = new List<(float, string)>();
+        /// <summary>The parameter an event passes to its method (Unity's AnimationEvent.floatParameter ...).</summary>
+        internal Dictionary<string, object> args = new Dictionary<string, object>();
     }
 
     public sealed class AnimationState : TrackedReference
@@ -110,7 +112,7 @@ namespace UnityEngine
             foreach (var (t, method) in s.clip.events)
             {
                 if (!(t > from + 1e-5f || (inclusive && t >= from)) || t > to + 1e-5f) continue;
-                if (!Host.SendMessage(go, method))
+                if (!Host.SendMessage(go, method, s.clip.args.GetValueOrDefault(method)))
                     Debug.LogError($"AnimationEvent '{method}' on animation '{s.name}' has no receiver!");
                 if (destroyed || s.version != version || !s.playing) return false;
             }

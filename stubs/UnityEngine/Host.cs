@@ -107,6 +107,9 @@ namespace UnityEngine
             return clip;
         }
 
+        /// <summary>Sets the parameter that the named event of the object's clip passes to its method.</summary>
+        public static void EventArgument(GameObject obj, string clip, string method, object arg) => obj.GetComponent<Animation>()[clip].clip.args[method] = arg;
+
         public static void Press(KeyCode key) => Input.Press(key);
         public static void Release(KeyCode key) => Input.Release(key);
 

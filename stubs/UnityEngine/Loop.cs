@@ -198,17 +198,24 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) OneFrame();
         }
 
-        static void OneFrame()
+        /// <summary>The pending Starts (also run before a pointer event, as Unity's event system
+        /// handles input in an Update, after the frame's Starts).</summary>
+        internal static void RunStarts()
         {
-            frameCount++;
-            frameDelta = 0.02f * Time.timeScale;
-            time += frameDelta;
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (!mb.started && mb.awoken && mb.on && !mb.destroyed && mb.go.activeInHierarchy && mb.go.IsScene)
                 {
                     mb.started = true;
                     Call(mb, "Start");
                 }
+        }
+
+        static void OneFrame()
+        {
+            frameCount++;
+            frameDelta = 0.02f * Time.timeScale;
+            time += frameDelta;
+            RunStarts();
             while (fixedTime + Time.fixedDeltaTime <= time + 1e-7)
             {
                 fixedTime += Time.fixedDeltaTime;

@@ -149,8 +149,9 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        public GameObject gameObject => go;
-        public Transform transform => go.tr;
+        /// <summary>Like Unity, reading these from a destroyed component throws.</summary>
+        public GameObject gameObject => destroyed ? throw new MissingReferenceException($"The object of type '{GetType().Name}' has been destroyed but you are still trying to access it.") : go;
+        public Transform transform => gameObject.tr;
         internal override string GetName() => go is null ? base.GetName() : go.name;
         internal override void SetName(string value) { if (go is null) base.SetName(value); else go.name = value; }
 
@@ -164,6 +165,8 @@ namespace UnityEngine
             Serializer.Copy(source, this, map);
         }
     }
+
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
     public class Behaviour : Component
     {

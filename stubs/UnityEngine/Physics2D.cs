@@ -92,7 +92,7 @@ namespace UnityEngine
     }
 
     /// <summary>Takes gravity and moves by its velocity each fixed step; lands on the top of
-    /// non-trigger colliders below it, or is lifted onto one its feet sank into (vertical resolution only).</summary>
+    /// non-trigger colliders below it, or is lifted onto static ground its feet sank into (vertical resolution only).</summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
@@ -283,7 +283,7 @@ namespace UnityEngine
                         {
                             Box b = other.WorldBox();
                             if (other.isTrigger || ReferenceEquals(other.Body, rb) || Ignored(own, other)) continue;
-                            if (a.x0 < b.x1 - Eps && a.x1 > b.x0 + Eps && (a.y0 >= b.y1 - Eps || a.y0 > b.y0 && (a.y0 + a.y1) / 2 > b.y1) && a.y0 + move.y < b.y1)
+                            if (a.x0 < b.x1 - Eps && a.x1 > b.x0 + Eps && (a.y0 >= b.y1 - Eps || other.Body == null && a.y0 > b.y0 && (a.y0 + a.y1) / 2 > b.y1) && a.y0 + move.y < b.y1)
                             {
                                 move.y = landed ? Math.Max(move.y, b.y1 - a.y0) : b.y1 - a.y0;
                                 landed = true;
