@@ -53,7 +53,9 @@ public static class 方块资源
 
         GameObject 地火 = 构建.预制("地火");
         构建.图(地火);
-        构建.碰撞体(地火, 0.5f, 0.5f, 0, 0.25f, true);
+        // A fire snaps onto the centre of the lowest burnable block under it, so its flame reaches
+        // a whole unit up, to the feet of whoever stands on the strip.
+        构建.碰撞体(地火, 0.5f, 1, 0, 0.5f, true);
         地火.AddComponent<地火>().每秒增加燃烧值 = 10;
     }
 
