@@ -113,9 +113,6 @@ namespace UnityEngine
         public static void Press(KeyCode key) => Input.Press(key);
         public static void Release(KeyCode key) => Input.Release(key);
 
-        /// <summary>The layer collision matrix: landing, triggers and contacts skip these layer pairs.</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) => Physics2D.Ignore(layer1, layer2, ignore);
-
         internal static void LogException(Exception e)
         {
             while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;

@@ -139,7 +139,6 @@ namespace UnityEngine
 
         const float Eps = 1e-3f;
         const int MaxCells = 64;
-        static readonly bool[,] ignored = new bool[32, 32];
         static Dictionary<long, (Collider2D a, Collider2D b)> triggers = new Dictionary<long, (Collider2D, Collider2D)>();
         static Dictionary<long, (Collider2D a, Collider2D b)> contacts = new Dictionary<long, (Collider2D, Collider2D)>();
 
@@ -152,7 +151,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             gravity = new Vector2(0, -9.81f);
-            Array.Clear(ignored);
             triggers.Clear();
             contacts.Clear();
             grid.Clear();
@@ -162,8 +160,6 @@ namespace UnityEngine
         }
         static Physics2D() => Clear();
 
-        internal static void Ignore(int a, int b, bool ignore) => ignored[a, b] = ignored[b, a] = ignore;
-        static bool Ignored(Collider2D a, Collider2D b) => ignored[a.go.layer & 31, b.go.layer & 31];
         internal static void Moved(GameObject g) { if (g is not null) moved.Add(g); }
         static long Key(int x, int y) => ((long)x << 32) | (uint)y;
         static int F(float v) => (int)Math.Floor(v);
@@ -282,7 +278,7 @@ namespace UnityEngine
                         foreach (Collider2D other in Near(new Box { x0 = a.x0, x1 = a.x1, y0 = a.y0 + move.y, y1 = (a.y0 + a.y1) / 2 }))
                         {
                             Box b = other.WorldBox();
-                            if (other.isTrigger || ReferenceEquals(other.Body, rb) || Ignored(own, other)) continue;
+                            if (other.isTrigger || ReferenceEquals(other.Body, rb)) continue;
                             if (a.x0 < b.x1 - Eps && a.x1 > b.x0 + Eps && (a.y0 >= b.y1 - Eps || other.Body == null && a.y0 > b.y0 && (a.y0 + a.y1) / 2 > b.y1) && a.y0 + move.y < b.y1)
                             {
                                 move.y = landed ? Math.Max(move.y, b.y1 - a.y0) : b.y1 - a.y0;
@@ -308,7 +304,7 @@ namespace UnityEngine
                     foreach (Collider2D b in Near(new Box { x0 = ab.x0 - 0.01f, y0 = ab.y0 - 0.01f, x1 = ab.x1 + 0.01f, y1 = ab.y1 + 0.01f }))
                     {
                         Rigidbody2D other = b.Body;
-                        if (ReferenceEquals(other, rb) || (other is not null && b.id < a.id) || Ignored(a, b)) continue;
+                        if (ReferenceEquals(other, rb) || (other is not null && b.id < a.id)) continue;
                         long key = Key(Math.Min(a.id, b.id), Math.Max(a.id, b.id));
                         if (a.isTrigger || b.isTrigger) { if (ab.Overlaps(b.WorldBox())) nowTriggers[key] = (a, b); }
                         else if ((!rb.isKinematic || other?.isKinematic == false) && ab.Meets(b.WorldBox(), 0.01f)) nowContacts[key] = (a, b);
