@@ -32,7 +32,6 @@ public static class 界面资源
         foreach (string 路径 in new[] { "伤害数值", "治疗数值" })
         {
             GameObject 数值 = 构建.预制(路径);
-            数值.AddComponent<TMP_Text>();
             文本(数值, "数值");
         }
 

@@ -248,7 +248,7 @@ public class 全局 : MonoBehaviour
             };
         Wait.Seconds( 0.5f , () =>
         {
-            伤害数值.GetComponent<TMP_Text>().DOFade( 0 , 0.25f );
+            伤害数值.transform.Find( "数值" ).GetComponent<TMP_Text>().DOFade( 0 , 0.25f );
         } ).Start();
         return 伤害数值;
     }
@@ -266,7 +266,7 @@ public class 全局 : MonoBehaviour
         };
         Wait.Seconds( 0.5f , () =>
         {
-            治疗数值.GetComponent<TMP_Text>().DOFade( 0 , 0.25f );
+            治疗数值.transform.Find( "数值" ).GetComponent<TMP_Text>().DOFade( 0 , 0.25f );
         } ).Start();
         return 治疗数值;
     }

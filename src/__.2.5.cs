@@ -35,12 +35,14 @@ public class 冰冻 : MonoBehaviour
     }
     public void 隐藏特效()
     {
-        // The flag is set for every call, and is cleared only by a tween that completes.
-        正在隐藏特效 = true;
+        // While a hide is running no new one starts; the flag is cleared by a tween that completes.
+        if (正在隐藏特效)
+            return;
         foreach (GameObject 特效 in 特效组)
         {
             if (特效.activeInHierarchy)
             {
+                正在隐藏特效 = true;
                 特效.transform.localScale = Vector2.one;
                 特效.transform.DOScale(0, 0.5f).onComplete = () =>
                 {

@@ -170,11 +170,10 @@ public class 生命 : 状态组件
                     全局.设置失败界面开关(true);
                 }
             })).Start();
-            // No Start is called on this wait, unlike the others.
             SL.Wait.Wait.Seconds(20, () =>
             {
                 Destroy(gameObject);
-            });
+            }).Start();
         }));
         状态图.添加事件("死亡", (GameObject 自身) =>
         {

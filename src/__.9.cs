@@ -51,13 +51,13 @@ public class 闪电 : MonoBehaviour
                             命中数据组.Add(命中数据);
                         }
                     // The first pulse carries full damage, knockback and the source. The later
-                    // pulses deal 1/8 of the damage with no source, effect or hit event.
+                    // pulses deal 1/8 of the damage with no source, effect, hit or kill event.
                     float 真伤害 = 传入发射者 ? 伤害 : 伤害 * 0.125f;
                     float 真击退 = 传入发射者 ? 击退 : 0;
                     GameObject 真S = 传入发射者 ? 发射者 : null;
                     GameObject 真SS = 传入发射者 ? 击中特效 : null;
                     UnityEvent<GameObject, List<命中数据>> 真SSS = 传入发射者 ? 当攻击命中时 : null;
-                    全局.触发攻击效果(真S, 命中数据组, 真伤害, 真击退, 真SS, 真SSS, null);
+                    全局.触发攻击效果(真S, 命中数据组, 真伤害, 真击退, 真SS, 真SSS, 传入发射者 ? 当击杀目标时 : null);
                 }
 
                 广播Lambda(true);
@@ -102,7 +102,7 @@ public class 闪电 : MonoBehaviour
                 命中数据 命中数据 = new 命中数据();
                 命中数据.对象 = raycastHit2D.collider.gameObject;
                 命中数据.命中位置 = raycastHit2D.point;
-                全局.触发攻击效果(发射者, new List<命中数据>() { 命中数据 }, 伤害, 击退, 击中特效, 当攻击命中时, null);
+                全局.触发攻击效果(发射者, new List<命中数据>() { 命中数据 }, 伤害, 击退, 击中特效, 当攻击命中时, 当击杀目标时);
                 break;
             }
 

@@ -40,6 +40,11 @@ public class 主菜单 : MonoBehaviour
 
     public void 刷新显示存档()
     {
+        if (!File.Exists($"{System.Environment.GetEnvironmentVariable("USERPROFILE")}/AppData/Local/勇往直下/存档"))
+        {
+            Directory.CreateDirectory($"{System.Environment.GetEnvironmentVariable("USERPROFILE")}/AppData/Local/勇往直下/存档");
+        }
+
         string[] 所有存档 = Directory.GetDirectories($"{System.Environment.GetEnvironmentVariable("USERPROFILE")}/AppData/Local/勇往直下/存档");
         int 存档数量 = 所有存档.Length;
         int 现有存档数量 = 存档显示区域.childCount;
@@ -49,11 +54,6 @@ public class 主菜单 : MonoBehaviour
             for (int 下标 = 存档显示区域.childCount - 1; 下标 >= 0; 下标--)
             {
                 Destroy(存档显示区域.GetChild(下标).gameObject);
-            }
-
-            if (!File.Exists($"{System.Environment.GetEnvironmentVariable("USERPROFILE")}/AppData/Local/勇往直下/存档"))
-            {
-                Directory.CreateDirectory($"{System.Environment.GetEnvironmentVariable("USERPROFILE")}/AppData/Local/勇往直下/存档");
             }
 
             foreach (string 存档 in 所有存档)

@@ -7,8 +7,8 @@ public class 草地飞驰 : MonoBehaviour
     private readonly List<GameObject> 碰撞组 = new List<GameObject>();
 
     /// <summary>
-    /// Triggers are counted on entry but removed only on collision exit. Entries are keyed by
-    /// GameObject, so duplicates are possible.
+    /// Grass triggers are counted on entry and removed on exit. Entries are keyed by GameObject,
+    /// so duplicates are possible.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
@@ -17,7 +17,7 @@ public class 草地飞驰 : MonoBehaviour
                 碰撞组.Add(collision.gameObject);
     }
 
-    private void OnCollisionExit2D(Collision2D collision)
+    private void OnTriggerExit2D(Collider2D collision)
     {
         碰撞组.Remove(collision.gameObject);
     }

@@ -48,10 +48,8 @@ public class 玩家控制 : MonoBehaviour
             if (玩家输入.获取输入(输入类型.向上移动)) movement_vec += Vector2.up;
             if (玩家输入.获取输入(输入类型.向下移动)) movement_vec += Vector2.down;
 
-            // The x component is forced positive. Direction is presumably carried by 转向, and this
-            // matches desktop only when local space mirrors the input.
-            movement_vec.x = Mathf.Abs(movement_vec.x);
-            移动跳跃.开始移动(movement_vec);
+            // Converted into local space, as on desktop.
+            移动跳跃.开始移动(transform.InverseTransformDirection(movement_vec));
         }
 
         // Jump uses key-down, while attack, skill and eat fire every frame the key is held.

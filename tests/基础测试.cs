@@ -22,10 +22,13 @@ public class 基础测试
     }
 
     [Fact]
-    public void 开始显示主菜单并在quit时结束()
+    public void 开始显示主菜单并在quit时结束_每条命令后显示日志()
     {
-        string 输出 = 运行开始("wait 5\nquit\nwait 5\n");
+        string 输出 = 运行开始("wait 5\nclick 开始游戏\nwait 1\nclick 开始游戏\nwait 5\nclick 打开菜单\nclick 重新开始\nwait 50\nquit\nwait 5\n");
         Assert.Contains("== 场景 主菜单 | 时间 0.12 s", 输出);
+        Assert.DoesNotContain("日志", 输出.Substring(0, 输出.IndexOf("> click 重新开始")));
+        Assert.Contains("> wait 50\n== 场景 游玩场景", 输出.Replace("\r", ""));
+        Assert.Contains("\n日志 2× MissingReferenceException: The object of type '角色技能' has been destroyed", 输出.Replace("\r", ""));
         Assert.Contains("[开始游戏]", 输出);
         Assert.Contains("[创建存档]", 输出);
         Assert.EndsWith("> quit\n结束", 输出.Replace("\r", "").TrimEnd());

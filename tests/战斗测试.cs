@@ -125,6 +125,12 @@ public class 战斗测试
             最大 = Mathf.Max(最大, 模.localPosition.magnitude);
         Assert.True(岩 && 最大 > 0.005f);
         Assert.Equal(Vector3.zero, 模.localPosition);
+        GameObject 脚下草 = 全局.获取方块(new Vector2(0, 0.5f));
+        Assert.StartsWith("草", 脚下草.name);
+        全局.触发攻击效果(玩, new List<命中数据> { new 命中数据 { 对象 = 脚下草 } }, 100, 0);
+        测试.执行("wait 2");
+        Assert.False(脚下草);
+        Assert.DoesNotContain(Host.Errors, e => e is MissingReferenceException);
     }
 
     [Fact]
@@ -162,6 +168,7 @@ public class 战斗测试
         测试.执行("wait 60");
         Assert.Equal(new[] { 40f, 40f, 65f }, 血());
         Assert.False(投);
+        Assert.DoesNotContain(Host.Errors, e => e is MissingReferenceException);
     }
 
     [Fact]
@@ -190,6 +197,8 @@ public class 战斗测试
         游戏.清除怪物();
         GameObject 云 = 怪("云朵怪", 2, false, 2);
         云.GetComponent<攻击方式>().击退 = 0;
+        int 杀 = 0;
+        云.GetComponent<战斗>().当击杀目标时.AddListener((s, h) => 杀++);
         测试.执行("wait 1");
         云.GetComponent<战斗>().攻击();
         测试.执行("wait 38");
@@ -207,15 +216,24 @@ public class 战斗测试
             游戏.放置("方块/水块", x, 0.5f);
         GameObject 水中 = 怪("黏液爬行者", -0.1f), 岸上 = 怪("黏液爬行者", 1.5f);
         测试.执行("wait 2");
+        命(水中).设置生命值(30);
         云.GetComponent<战斗>().攻击();
         测试.执行("wait 38");
-        Assert.Equal(new[] { 740f, 70f, 100f }, new[] { 玩, 水中, 岸上 }.Select(g => 命(g).生命值));
+        Assert.Equal(1, 杀);
+        Assert.Equal(new[] { 740f, 0f, 100f }, new[] { 玩, 水中, 岸上 }.Select(g => 命(g).生命值));
         Assert.Equal(0.7f, 找("闪电").GetComponent<LineRenderer>().GetPosition(1).y, 2);
         测试.执行("wait 10");
         Assert.True(数("水电粒子") > 0);
         测试.执行("wait 120");
-        Assert.Equal(new[] { 725f, 55f, 100f }, new[] { 玩, 水中, 岸上 }.Select(g => 命(g).生命值));
+        Assert.Equal(new[] { 725f, 0f, 100f }, new[] { 玩, 水中, 岸上 }.Select(g => 命(g).生命值));
         Assert.Equal(0, 数("水电粒子"));
+        Assert.Equal(1, 杀);
+        玩.transform.position = new Vector3(2, 0.25f, 0);
+        命(玩).设置生命值(30);
+        测试.执行("wait 1");
+        云.GetComponent<战斗>().攻击();
+        测试.执行("wait 38");
+        Assert.Equal(2, 杀);
     }
 
     [Fact]
@@ -238,9 +256,12 @@ public class 战斗测试
         测试.执行("wait 30");
         Assert.Equal(0, 材.GetFloat("_Hurt"));
         Assert.True(伤.transform.position.y > 1.9f);
-        Assert.True(伤.GetComponent<TMP_Text>().color.a < 1);
-        测试.执行("wait 10");
-        Assert.False(伤);
+        TMP_Text 伤字 = 伤.transform.Find("数值").GetComponent<TMP_Text>();
+        Assert.True(伤字.color.a < 1);
+        float 末 = 1;
+        for (; 伤; Host.Frame(1))
+            末 = 伤字.color.a;
+        Assert.Equal(0, 末);
         命.恢复生命(50);
         Assert.Equal((750f, 1f), (命.生命值, 材.GetFloat("_Revert")));
         Assert.Equal("+50", 字(找("治疗数值")));
@@ -282,5 +303,9 @@ public class 战斗测试
         测试.执行("wait 26");
         Assert.False(玩.activeSelf);
         Assert.True(全局.实例.失败界面.activeSelf);
+        测试.执行("wait 947");
+        Assert.True(史);
+        测试.执行("wait 1");
+        Assert.False(史);
     }
 }

@@ -17,7 +17,7 @@ public static class 测试
     /// </summary>
     public static void 开始(string 场景 = "主菜单", int 种子 = 1)
     {
-        string 目录 = Path.Combine(Path.GetTempPath(), "勇往直下测试-" + Guid.NewGuid().ToString("N"));
+        string 目录 = Path.Combine(Path.GetTempPath(), "测试用户-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(目录);
         Environment.SetEnvironmentVariable("USERPROFILE", 目录);
         存档根目录 = 目录 + "/AppData/Local/勇往直下/存档";

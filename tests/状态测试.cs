@@ -1,5 +1,6 @@
 // Issue 7: burn, ground fire, freeze, stun, hunger, eating, speech bubbles and traits.
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -97,7 +98,7 @@ public class 状态测试
     }
 
     [Fact]
-    public void 冰冻先灭火_按根号最大生命减速减动画_满冻显示冰_五分之一眩晕速率消退_幻月只冻非队友()
+    public void 冰冻先灭火_按根号最大生命减速减动画_满冻显示冰_未满时冰缩小消失_五分之一眩晕速率消退_幻月只冻非队友()
     {
         进入();
         GameObject 怪 = 技能测试.放("怪物/黏液爬行者", 2, 生命值: 100);
@@ -120,9 +121,18 @@ public class 状态测试
         怪.GetComponent<光眩晕>().增加眩晕值(1, 1);
         Host.Frame(1);
         Assert.Equal(0, 怪.GetComponent<Animation>()["idle"].speed);
-        Host.Frame(150);
+        var 比例 = new List<float>();
+        for (int i = 0; i < 150; i++, Host.Frame(1))
+            if (冰[0].activeSelf && 冻(怪) < 10)
+                比例.Add(冰[0].transform.localScale.x);
         Assert.Equal(15.96f - 0.04f * 177, 冻(怪), 3);
-        Host.Frame(26);
+        Assert.InRange(比例.Count, 24, 26);
+        Assert.True(比例[0] > 0.9f && 比例.Zip(比例.Skip(1)).All(对 => 对.Second < 对.First));
+        Assert.All(冰, o => Assert.False(o.activeSelf));
+        怪.GetComponent<冰冻>().冰冻值 = 10.1f;
+        Host.Frame(2);
+        Assert.True(冰[0].activeSelf);
+        Host.Frame(40);
         Assert.All(冰, o => Assert.False(o.activeSelf));
         怪.GetComponent<冰冻>().冰冻值 = 0;
         游戏.放置("月亮女孩-幻月", 1, 1.5f);
@@ -264,7 +274,7 @@ public class 状态测试
     }
 
     [Fact]
-    public void 特点蓄力一击四秒不攻击三倍伤害_攻击后重置_草地飞驰上草后加速()
+    public void 特点蓄力一击四秒不攻击三倍伤害_攻击后重置_草地飞驰上草后加速离开后恢复()
     {
         进入();
         default(特点).获取特点("蓄力一击").当开始时(玩家);
@@ -283,5 +293,8 @@ public class 状态测试
         Assert.Equal(3.5f, 速(玩家));
         测试.执行("hold A 20");
         Assert.Equal(3.5f * 1.5f, 速(玩家));
+        玩家.transform.position += Vector3.up * 20;
+        Host.Frame(2);
+        Assert.Equal(3.5f, 速(玩家));
     }
 }

@@ -65,7 +65,7 @@ public class 移动测试
     }
 
     [Fact]
-    public void 手机按钮按下到抬起期间输入()
+    public void 手机按钮按下到抬起期间输入_攻击中也按方向移动()
     {
         测试.开始("主菜单", 1);
         测试.执行("device Handheld", "click 开始游戏", "wait 1", "click 开始游戏", "wait 5");
@@ -75,6 +75,9 @@ public class 移动测试
         Assert.True(Host.SceneObjects().Find(g => g.name == "手机按钮").activeSelf);
         测试.执行("down 向右移动", "wait 25", "up 向右移动", "wait 1");
         约等(移动.获取移动速度() / 2, X);
+        float x = X;
+        测试.执行("down 攻击", "up 攻击", "down 向左移动", "wait 8", "up 向左移动", "wait 30");
+        Assert.True(X < x - 0.2f);
         测试.执行("down 向左移动", "wait 5", "up 向左移动");
         Assert.Equal(180, 转角, 1);
         Assert.True(X < 移动.获取移动速度() / 2 - 0.2f);

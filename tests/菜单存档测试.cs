@@ -30,7 +30,7 @@ public class 菜单存档测试
     {
         测试.开始();
         Host.Frame(2);
-        Assert.Equal(3, Host.Errors.Count(e => e is DirectoryNotFoundException));
+        Assert.Empty(Host.Logs);
         Assert.Empty(存档按钮组());
 
         测试.执行("type 创建存档名称输入框 甲", "click 创建存档", "wait 1");

@@ -115,6 +115,7 @@ namespace UnityEngine
                 foreach (GameObject x in all)
                     foreach (Component c in x.comps.ToArray())
                         if (c is MonoBehaviour mb) Finish(mb);
+                Physics2D.Left();
                 if (g.tr.parentT is not null && !g.tr.parentT.go.dying) Transform.RemoveRef(g.tr.parentT.children, g.tr);
                 foreach (GameObject x in all)
                 {
@@ -126,6 +127,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour mb) Finish(mb);
+                if (c is Collider2D col) col.enabled = false;
                 Transform.RemoveRef(c.go.comps, c);
                 c.destroyed = true;
             }

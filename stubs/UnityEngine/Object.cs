@@ -87,6 +87,7 @@ namespace UnityEngine
             bool was = activeInHierarchy;
             activeSelfFlag = value;
             if (was != activeInHierarchy) Host.ActivationChanged(this);
+            if (!value) Physics2D.Left();
         }
 
         internal void Attach(Component c)
@@ -174,7 +175,7 @@ namespace UnityEngine
         public bool enabled
         {
             get => on;
-            set { if (on == value) return; on = value; if (this is MonoBehaviour mb) Host.EnabledChanged(mb); }
+            set { if (on == value) return; on = value; if (this is MonoBehaviour mb) Host.EnabledChanged(mb); else if (!on && this is Collider2D) Physics2D.Left(); }
         }
     }
 

@@ -57,7 +57,7 @@ namespace UnityEngine
             }
         }
 
-        internal bool Live => on && !destroyed && go.activeInHierarchy && go.IsScene;
+        internal bool Live => on && !destroyed && !go.dying && go.activeInHierarchy && go.IsScene;
 
         internal override void CopyFrom(Component source, IDictionary<Object, Object> map)
         {
@@ -188,10 +188,18 @@ namespace UnityEngine
             c.big = false;
         }
 
-        /// <summary>After destroys: destroyed colliders leave the grid (their pairs end at the next step, with exit messages to the others).</summary>
+        /// <summary>After destroys: destroyed colliders leave the grid.</summary>
         internal static void Forget()
         {
             foreach (Collider2D c in Host.colliders) if (c.destroyed) Unplace(c);
+        }
+
+        /// <summary>Ends the trigger pairs of colliders that are no longer live (disabled, deactivated or being destroyed)
+        /// now, with exit messages, while those colliders can still be read, as Unity does.</summary>
+        internal static void Left()
+        {
+            foreach (var p in triggers.Where(p => !p.Value.a.Live || !p.Value.b.Live).ToList())
+                if (triggers.Remove(p.Key)) { Send(p.Value.a, p.Value.b, "OnTriggerExit2D"); Send(p.Value.b, p.Value.a, "OnTriggerExit2D"); }
         }
 
         /// <summary>The live colliders whose box may meet q, in creation order.</summary>
@@ -318,13 +326,13 @@ namespace UnityEngine
         static void Report(Dictionary<long, (Collider2D a, Collider2D b)> before, Dictionary<long, (Collider2D a, Collider2D b)> now, string enter, string exit)
         {
             foreach (var p in now.Where(p => !before.ContainsKey(p.Key)).ToList()) { Send(p.Value.a, p.Value.b, enter); Send(p.Value.b, p.Value.a, enter); }
-            foreach (var p in before.Where(p => !now.ContainsKey(p.Key)).ToList()) { Send(p.Value.a, p.Value.b, exit); Send(p.Value.b, p.Value.a, exit); }
+            foreach (var p in before.Where(p => !now.ContainsKey(p.Key)).ToList()) if (before.Remove(p.Key)) { Send(p.Value.a, p.Value.b, exit); Send(p.Value.b, p.Value.a, exit); }
         }
 
         /// <summary>To the scripts of the collider's object and of its body's object (disabled scripts too).</summary>
         static void Send(Collider2D self, Collider2D other, string message)
         {
-            if (self.destroyed || !self.go.activeInHierarchy) return;
+            if (self.destroyed || self.go.dying || !self.go.activeInHierarchy) return;
             object arg = message.Contains("Collision") ? new Collision2D { collider = other } : other;
             Host.SendMessage(self.go, message, arg);
             if (self.Body is Rigidbody2D rb && !ReferenceEquals(rb.go, self.go) && rb.go.activeInHierarchy) Host.SendMessage(rb.go, message, arg);
