@@ -129,10 +129,9 @@ public class 机器人 : MonoBehaviour
                     });
                     if (碰撞体.GetComponent<受击击退>())
                     {
-                        // Knockback is half along the robot-to-target direction reversed, half
-                        // upward.
+                        // Knockback is half along the robot-to-target direction, half upward.
                         碰撞体.GetComponent<受击击退>().击退(
-                            死亡爆炸击退 * (Vector2)(transform.position - 碰撞体.transform.position).normalized * 0.5f +
+                            死亡爆炸击退 * (Vector2)(碰撞体.transform.position - transform.position).normalized * 0.5f +
                             死亡爆炸击退 * (Vector2)Vector2.up * 0.5f,
                             gameObject);
                     }

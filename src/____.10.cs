@@ -19,15 +19,17 @@ public class 烟花炮手 : MonoBehaviour
     const float 炮热量减少速度 = 20;//单位为格/秒
     public float 炮热量;
     直射攻击 直射攻击;
+    Wait 后坐力Wait;
 
     public void 加后坐力(float 后坐力)
     {
         // Pushes the body backwards along its local left, so facing decides the recoil direction.
         GetComponent<Rigidbody2D>().AddForce(transform.TransformDirection(Vector2.left) * 后坐力);
         GetComponent<移动跳跃>().移动速度修改器.设置值("后坐力", 0);
-        // The "后坐力" speed entry of 0 is removed after 0.67 s; a second shot inside that window
-        // re-sets the same key, so the earlier timer can clear it early.
-        Wait.Seconds(0.67f, () =>
+        // The "后坐力" speed entry of 0 is removed 0.67 s after the latest shot; a new shot stops
+        // the earlier timer.
+        后坐力Wait?.Stop();
+        后坐力Wait = Wait.Seconds(0.67f, () =>
         {
             GetComponent<移动跳跃>().移动速度修改器.移除值("后坐力");
         }).Start();

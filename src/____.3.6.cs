@@ -44,7 +44,7 @@ public class 闪电攻击 : 攻击方式
                 本次闪电.GetComponent<闪电>().最大长度 = 射程;
                 本次闪电.GetComponent<闪电>().发射者 = gameObject;
                 本次闪电.GetComponent<闪电>().发射位置 = 发射位置;
-                本次闪电.GetComponent<闪电>().伤害 = 伤害;
+                本次闪电.GetComponent<闪电>().伤害 = 获取伤害();
                 本次闪电.GetComponent<闪电>().击退 = 击退;
                 本次闪电.GetComponent<闪电>().击中特效 = 击中特效;
                 本次闪电.GetComponent<闪电>().当攻击命中时 = 战斗.获取攻击命中事件(this);

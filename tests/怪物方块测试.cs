@@ -150,7 +150,8 @@ public class 怪物方块测试
         命(机).设置生命值(0);
         Assert.Equal(1, 数("机器人死亡爆炸特效"));
         Assert.Equal(690, 命(玩).生命值);
-        Assert.True(玩.GetComponent<Rigidbody2D>().velocity.y > 0);
+        Vector2 速 = 玩.GetComponent<Rigidbody2D>().velocity;
+        Assert.True(速.x > 0 && 速.y > 0);
     }
 
     [Fact]
